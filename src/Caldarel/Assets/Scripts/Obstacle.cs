@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Obstacle : MonoBehaviour
+{
+    void Update()
+    {
+        transform.Translate(new Vector2(-3f * Time.deltaTime, 0));
+    }
+}
