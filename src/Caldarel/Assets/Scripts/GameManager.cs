@@ -77,6 +77,7 @@ public class GameManager : MonoBehaviour
       {
          _highScore = _score;
          PlayerPrefs.SetInt("HighScore", _score);
+         _startMenu.UpdateHighScore();
          _newScoreAlert.SetActive(true);
       }
 

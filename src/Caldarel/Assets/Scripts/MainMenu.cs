@@ -42,9 +42,10 @@ public class MainMenu : MonoBehaviour
             }
         }
 
-        if(PlayerPrefs.GetInt(_playerSkins[_currentSkin].name) == 0)
+        if(PlayerPrefs.GetInt(_playerSkins[_currentSkin].name, 1) == 0)
         {
             _skinLock.SetActive(false);
+            _selectedSkin = _playerSkins[_currentSkin];
         }
     }
 
