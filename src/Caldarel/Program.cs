@@ -1,6 +1,5 @@
-// The host's part, which Unity and the game's scene did: builds in code what the scene and its prefabs
-// held (blank placeholder art and sounds), runs the frame loop at a fixed step, takes typed commands
-// and prints the screen as text.
+// The host's part: builds the scene and prefabs in code (blank placeholder art and sounds), runs the
+// frame loop, takes typed commands and prints the screen as text.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -48,7 +47,7 @@ public static class Program
                 slider.value = number;
                 break;
             case "flip" when Find<Player>("Player") is Player player:
-                player.ChangeDirection(new InputAction.CallbackContext(true));
+                player.ChangeDirection(new InputAction.CallbackContext { performed = true });
                 break;
             case "click" or "slide" or "flip":
                 said = $"no {name ?? "player"} on screen\n";
@@ -68,7 +67,7 @@ public static class Program
     }
 
     private static T Find<T>(string name) => Engine.Objects
-        .Where(o => o.activeInHierarchy && name?.Equals(o.name, StringComparison.OrdinalIgnoreCase) == true)
+        .Where(o => o.activeInHierarchy && o.name == name)
         .Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
 
     // Each active object that shows something, indented under its parent.
@@ -150,7 +149,6 @@ public static class Program
         MakeButton("Quit", menuPanel, manager.Quit);
         Slider music = Make("Music", settings).AddComponent<Slider>(), effects = Make("Effects", settings).AddComponent<Slider>();
         MakeButton("Close", settings, () => settings.SetActive(false));
-        Text("Question", popup, "Clear the high score?");
         MakeButton("Yes", popup, () => { manager.ClearHighScore(true); menu.ResetLockedSkins(); });
         MakeButton("No", popup, () => popup.SetActive(false));
         GameObject gameOver = Make("GameOver", canvas, false);
@@ -163,7 +161,7 @@ public static class Program
         TextMeshProUGUI score = Text("Score", canvas, "00", false);
 
         Load(spawner, ("_firstObstacle", first), ("_obstacleParent", obstacles.transform),
-            ("_easyObstacles", new List<GameObject> { MakeObstacle(prefabs, "Easy1", 1.5f, 4), MakeObstacle(prefabs, "Easy2", -1.5f, 4) }),
+            ("_easyObstacles", new List<GameObject> { MakeObstacle(prefabs, "Easy", 1.5f, 4) }),
             ("_mediumObstacles", new List<GameObject> { MakeObstacle(prefabs, "Medium", 1, 3) }),
             ("_hardObstacles", new List<GameObject> { MakeObstacle(prefabs, "Hard", 0, 2) }));
         Load(sound.AddComponent<AudioHandler>(), ("_bgmVolumeSlider", music), ("_sfxVolumeSlider", effects),
@@ -174,6 +172,7 @@ public static class Program
         Load(manager, ("_playerPrefab", player), ("_newScoreAlert", alert), ("_clearScorePopup", popup), ("_settings", settings),
             ("_skinLockScreen", skinLock), ("_gameOverMenu", endScreen), ("_startMenu", menu), ("_spawner", spawner),
             ("_paralaxSpawner", paralax), ("_scoreText", score));
+        Engine.Step(Step);
     }
 
     private static T Load<T>(T target, params (string Field, object Value)[] fields)

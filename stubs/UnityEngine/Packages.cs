@@ -1,5 +1,4 @@
-// A stand-in for the Unity engine's UI, TextMeshPro and Input System packages, written for Caldarel
-// from what its scripts and its start call, and no more.
+// A stand-in for Unity's UI, TextMeshPro and Input System packages, written from what Caldarel calls.
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -70,9 +69,7 @@ namespace UnityEngine.InputSystem
     {
         public struct CallbackContext
         {
-            public CallbackContext(bool performed) => this.performed = performed;
-
-            public bool performed { get; }
+            public bool performed { get; init; }
         }
     }
 }
