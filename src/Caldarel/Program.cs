@@ -116,8 +116,8 @@ public static class Program
         GameObject[] layers = Enum.GetValues<ParalaxPart.Part>().Select(part => Load(
             Box(Make(part.ToString(), prefabs), 18, 0, 0.2f, 1, true).gameObject.AddComponent<ParalaxPart>(), ("_part", part)).gameObject).ToArray();
         Array.ForEach(layers, layer => layer.tag = layer.name);
-        List<PlayerSkin> skins = new[] { ("Default", 0), ("Red", 5), ("Gold", 30) }
-            .Select(s => Load(new PlayerSkin { name = s.Item1 }, ("_skin", new Sprite { name = s.Item1 }), ("_scoreRequirement", s.Item2))).ToList();
+        List<PlayerSkin> skins = new (string Name, int Requirement)[] { ("Default", 0), ("Red", 5), ("Gold", 30) }
+            .Select(s => Load(new PlayerSkin { name = s.Name }, ("_skin", new Sprite { name = s.Name }), ("_scoreRequirement", s.Requirement))).ToList();
 
         GameObject game = Make("Game", null);
         GameManager manager = Make("GameManager", game).AddComponent<GameManager>();
